@@ -78,11 +78,11 @@ namespace PelriTo
             // determine if any Normero process are currenty running, if so kill them
             Process[] runningProcesses = Process.GetProcessesByName(procName);
 
-            // An exception from any process ends the loop for the remaining ones and is swallowed,
-            // so setup continues regardless.
-            try
+            // An exception from one process is swallowed and the loop goes on with the remaining
+            // ones, so setup continues regardless.
+            foreach (Process devicescpaeProc in runningProcesses)
             {
-                foreach (Process devicescpaeProc in runningProcesses)
+                try
                 {
                     // close proc on the main window, if this fails kill it
                     if (!devicescpaeProc.CloseMainWindow())
@@ -102,10 +102,10 @@ namespace PelriTo
                         MessageBox.Show("Please exit any running Normero applications");
                     }
                 }
-            }
-            catch (Exception)
-            {
-                
+                catch (Exception)
+                {
+                    
+                }
             }
         }
 
