@@ -80,22 +80,22 @@ namespace PelriTo
 
             // An exception from one process is swallowed and the loop goes on with the remaining
             // ones, so setup continues regardless.
-            foreach (Process devicescpaeProc in runningProcesses)
+            foreach (Process normeroProc in runningProcesses)
             {
                 try
                 {
                     // close proc on the main window, if this fails kill it
-                    if (!devicescpaeProc.CloseMainWindow())
+                    if (!normeroProc.CloseMainWindow())
                     {
                         // CloseMainWindow returns false when the process has no main window or the
                         // close message could not be sent, so only then is the process killed
                         // outright.
-                        devicescpaeProc.Kill();
+                        normeroProc.Kill();
                     }
 
                     // if the process has not exited within 500ms then ask the user
                     // to exit it.
-                    if(!devicescpaeProc.WaitForExit(500))
+                    if(!normeroProc.WaitForExit(500))
                     {
                         // Shown once per process still alive after 500 ms; setup continues after
                         // the user clicks OK, whether or not the app has exited.
