@@ -66,7 +66,7 @@ namespace PelriTo
             BeforeInstall += new InstallEventHandler(CustomInstaller_BeforeInstall);
             // Committed fires only after every installer in the transaction has finished, so a
             // rolled-back install never launches the app.
-            Committed += new InstallEventHandler(CustomInstaller_AfterInstall);
+            Committed += new InstallEventHandler(CustomInstaller_Committed);
             BeforeUninstall += new InstallEventHandler(CustomInstaller_BeforeUninstall);
         }
         #endregion
@@ -119,7 +119,7 @@ namespace PelriTo
         }
 
         // this is run after install completes - launch the application
-        private void CustomInstaller_AfterInstall(object sender, InstallEventArgs e)
+        private void CustomInstaller_Committed(object sender, InstallEventArgs e)
         {
             // A failed launch is ignored so it cannot turn a completed install into an error.
             try
